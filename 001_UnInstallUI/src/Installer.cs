@@ -22,14 +22,16 @@ namespace UnInstallUI
         {
             try
             {
-                string modalizerPlusPath = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "MODALIZERPLUS.exe");
+                string modalizerPlusPath = Path.Combine(Path.GetDirectoryName(typeof(Installer).Assembly.Location), "MODALIZERPLUS.exe");
 
-                Process uninstallerProcess = new Process();
-                uninstallerProcess.StartInfo = new ProcessStartInfo(modalizerPlusPath, "-u");
-                uninstallerProcess.Start();
-                // Blocks until the program exits so that ExitCode is available.
-                uninstallerProcess.WaitForExit();
-                ModalizerExitCode = uninstallerProcess.ExitCode;
+                using (Process uninstallerProcess = new Process())
+                {
+                    uninstallerProcess.StartInfo = new ProcessStartInfo(modalizerPlusPath, "-u");
+                    uninstallerProcess.Start();
+                    // Blocks until the program exits so that ExitCode is available.
+                    uninstallerProcess.WaitForExit();
+                    ModalizerExitCode = uninstallerProcess.ExitCode;
+                }
             }
             catch(Exception ex)
             {
