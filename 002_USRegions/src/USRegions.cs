@@ -95,6 +95,8 @@ namespace USRegions
 
             while (!it.AtEnd())
             {
+                if (lDCXRegion != null)
+                    Marshal.ReleaseComObject(lDCXRegion);
                 lDCXRegion = (DCXOBJ)it.Get();
                 DataRow nRow = tblRegions.NewRow();
                 // FileID is set before any tag so that every row added can later be found by
@@ -219,7 +221,7 @@ namespace USRegions
             }
 
             // Only the last region object obtained is released here; the objects from earlier
-            // passes are not released inside the loop.
+            // passes are released at the top of the loop.
             if (lDCXRegion != null)
                 Marshal.ReleaseComObject(lDCXRegion);
             Marshal.ReleaseComObject(it);
