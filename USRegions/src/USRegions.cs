@@ -89,7 +89,7 @@ namespace USRegions
             if (it == null) return;
 
             DCXOBJ lDCXRegion = null;
-            DICOM_TAGS_ENUM el;
+            DICOM_TAGS_ENUM tag;
             DCXELMIterator ctIt;
             DCXELM ctEL = null;
 
@@ -113,9 +113,9 @@ namespace USRegions
                             ctEL = (DCXELM)ctIt.Get();
                             // The tag number is cast straight to the enum, so tags the enum does
                             // not name fall through to the default case and are ignored.
-                            el = (DICOM_TAGS_ENUM)ctEL.Tag;
+                            tag = (DICOM_TAGS_ENUM)ctEL.Tag;
 
-                            switch (el)
+                            switch (tag)
                             {
                                 case DICOM_TAGS_ENUM.RegionLocationMinX0:
                                     nRow["RegionLocationMinX0"] = Convert.ToDouble(ctEL.Value);
